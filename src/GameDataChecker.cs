@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameDataChecker : MonoBehaviour {	
+	public GameObject TargetPrefabData;	
+	public GameObject TargetGameData;
+}
