@@ -11,11 +11,11 @@ public class FPSCounter : MonoBehaviour {
 	public int FramesPerSec { get; protected set; }
 	
 	void Start () {
+		StartCoroutine(FPS());
 	}
 	
 	/// <summary>
-	/// No code shown here starts this coroutine. It reads a UILabel, while the required component
-	/// is GUIText.
+	/// It reads a UILabel, while the required component is GUIText.
 	/// </summary>
 	IEnumerator FPS() {
 		for(;;){

@@ -144,6 +144,7 @@ public class GPManager : MonoBehaviour {
     public static void SignOut() {
         AN_GoogleSignInOptions gso = new AN_GoogleSignInOptions.Builder(AN_GoogleSignInOptions.DEFAULT_GAMES_SIGN_IN).Build();
         AN_GoogleSignInClient mGoogleSignInClient = AN_GoogleSignIn.GetClient(gso);
+        mGoogleSignInClient.SignOut(result => Debug.Log("SignOut: " + result.IsSucceeded));
     }
 
     static void SignInSilent() {
@@ -515,6 +516,8 @@ public class GPManager : MonoBehaviour {
     /// 1900년 9월 19일을 반환하고 있다면 인터넷 연결 실패
     /// </summary>
     /// <returns>NTP의 시간정보</returns>
+    public static string NtpHost = "pool.ntp.org";
+
     public static DateTime NtpTime() {
         try {
             byte[] ntpData = new byte[48];
@@ -522,7 +525,7 @@ public class GPManager : MonoBehaviour {
             // stay zero.
             ntpData[0] = 0x1B; //LeapIndicator = 0 (no warning), VersionNum = 3 (IPv4 only), Mode = 3 (Client Mode)
 
-            IPAddress[] addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
+            IPAddress[] addresses = Dns.GetHostEntry(NtpHost).AddressList;
 
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
@@ -603,9 +606,8 @@ public class GPManager : MonoBehaviour {
     public static void SharePermissionFunc(AN_PermissionsRequestResult res) {
         if (Application.platform == RuntimePlatform.Android) {
             if (CheckReadWritePermission() == true) {
-                // PermissionCompleteFunc is invoked without a null check, so Share needs a
-                // non-null action.
-                PermissionCompleteFunc();
+                if (PermissionCompleteFunc != null)
+                    PermissionCompleteFunc();
 
                 Instance.StartCoroutine(PostScreenshot(ShareMessageText, ShareMedia, ShareCompleteFunc));
 
@@ -615,7 +617,8 @@ public class GPManager : MonoBehaviour {
             }
         }
         else {
-            PermissionCompleteFunc();
+            if (PermissionCompleteFunc != null)
+                PermissionCompleteFunc();
             Instance.StartCoroutine(PostScreenshot(ShareMessageText, ShareMedia, ShareCompleteFunc));
         }
     }

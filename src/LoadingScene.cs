@@ -1,0 +1,7 @@
+using UnityEngine.SceneManagement;
+
+public static class LoadingScene {
+	public static void LoadScene(string SceneName) {
+		SceneManager.LoadScene(SceneName);
+	}
+}
