@@ -102,11 +102,7 @@ namespace GoogleMobileAds.Api
 
 		public void Show()
 		{
-			if (!bLoaded)
-			{
-				if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-				return;
-			}
+			if (!bLoaded) return;
 			bLoaded = false;
 			if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
 			if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "Reward", Amount = 1 });

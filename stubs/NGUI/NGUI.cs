@@ -87,12 +87,12 @@ public abstract class UITweener : MonoBehaviour
 
 	float Factor;
 	float Direction = 1f;
-	bool bStarted;
+	bool bTweenStarted;
 	float StartTime;
 
 	public void ResetToBeginning()
 	{
-		bStarted = false;
+		bTweenStarted = false;
 		Factor = Direction < 0 ? 1f : 0f;
 		OnUpdate(Factor);
 	}
@@ -122,9 +122,9 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		if (!bStarted)
+		if (!bTweenStarted)
 		{
-			bStarted = true;
+			bTweenStarted = true;
 			StartTime = Time.time + delay;
 		}
 		if (Time.time < StartTime) return;
