@@ -9,8 +9,9 @@ public class UIEffectManager : MonoBehaviour {
 	private GameObjectPool<GameObject> EffectPool;
 	private GameObject EffectParent;
 
+	private const float FlyTime = 0.5f;
+
 	public PrefabData MyPrefabData;
-	public float FlyTime = 0.5f;
 
 	public void Init(GameObject NewParent) {
 		EffectParent = NewParent;

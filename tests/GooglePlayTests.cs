@@ -95,6 +95,7 @@ public class GooglePlayTests
 		Assert.Equal(2, Saved.ProgressValue);
 		Assert.StartsWith("Modified data at: ", Saved.Description);
 		Assert.Equal(512, Saved.CoverImage.width);
+		Assert.Equal(System.DateTime.Now.Year + System.DateTime.Now.Day * 10000 + System.DateTime.Now.Month * 1000000, Saved.PlayedTime);
 
 		SecurityPlayerPrefs.SetInt("PayGem", 0);
 		SecurityPlayerPrefs.SetInt("Dog", 0);
