@@ -511,13 +511,14 @@ public class GPManager : MonoBehaviour {
         return TimeNowData;
     }
 
+    // The time server that NtpTime asks.
+    public static string NtpHost = "pool.ntp.org";
+
     /// <summary>
     /// NTP에 시각 요청
     /// 1900년 9월 19일을 반환하고 있다면 인터넷 연결 실패
     /// </summary>
     /// <returns>NTP의 시간정보</returns>
-    public static string NtpHost = "pool.ntp.org";
-
     public static DateTime NtpTime() {
         try {
             byte[] ntpData = new byte[48];
