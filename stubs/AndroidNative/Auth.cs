@@ -106,6 +106,7 @@ namespace SA.Android.GMS.Auth
 		internal static void Reset()
 		{
 			Account = null;
+			AN_GoogleSignInClient.Reset();
 		}
 	}
 

@@ -31,7 +31,6 @@ namespace SA.Android.GMS.Games
 			AN_AchievementsClient.Unlocked.Clear();
 			AN_LeaderboardsClient.Scores.Clear();
 			AN_SnapshotsClient.Saved.Clear();
-			SA.Android.GMS.Auth.AN_GoogleSignInClient.Reset();
 		}
 	}
 
