@@ -264,8 +264,9 @@ public class ADManager : MonoBehaviour
 			SecurityPlayerPrefs.SetInt("LastADSite", 0);
 			ShowOptions ShowOption = new ShowOptions();
 			// Unity Ads reports through this option, while AdMob reports through the handlers
-			// above.
+			// above, so the AdMob handlers no longer hold the callback.
 			ShowOption.resultCallback = ADComplete;
+			ADComplete = null;
 			Advertisement.Show(null, ShowOption);
 		}
 		else

@@ -51,6 +51,7 @@ public class Effect : MonoBehaviour {
 		
 		if(refTS == null) {
 			if(myTS != null) {
+				myTS.enabled = false;
 				myTS.style = UITweener.Style.Once;
 				myTS.ResetToBeginning();
 			}

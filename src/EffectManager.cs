@@ -46,7 +46,7 @@ public class EffectManager : MonoBehaviour {
 					MyEffect_Coin.PlusCoin = EffectRot;
 				}
 				else {
-					TargetEffect.transform.Rotate(0, 0, EffectRot, Space.Self);
+					TargetEffect.transform.rotation = Quaternion.Euler(0, 0, EffectRot);
 				}
 			} // COIN WITH ROT
 			else {

@@ -29,6 +29,7 @@ public class Effect_Coin : MonoBehaviour {
 		MyRigidBody2D.velocity = new Vector2(UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(700, 800));
 
 		ElapsedTime = 0.0f;
+		PlusCoin = 0;
 	}
 
 	void Update () {

@@ -252,23 +252,31 @@ public class GPManager : MonoBehaviour {
     public void ReportProgress(string achievementID, double progress, System.Action<bool> callback) {
         if(isSignedIn() == false)
         {
+            if(callback != null)
+                callback(false);
             return;
         }
 
         AN_AchievementsClient client = AN_Games.GetAchievementsClient();
         // Any reported progress unlocks the achievement in full; the progress value is not used.
         client.Unlock(achievementID); 
+        if(callback != null)
+            callback(true);
     }
 
 
     public void ReportScore(long score, string board, System.Action<bool> callback) {
         if(isSignedIn() == false)
         {
+            if(callback != null)
+                callback(false);
             return;
         }
 
         AN_LeaderboardsClient client = AN_Games.GetLeaderboardsClient();
         client.SubmitScore(board, score, string.Empty);
+        if(callback != null)
+            callback(true);
     }
 
     public static Action<bool, bool> CloudComplete;
@@ -350,8 +358,9 @@ public class GPManager : MonoBehaviour {
                     });
                 }
                 else {
-                    // When the open fails, CloudComplete is not called.
                     Debug.Log("Save - Open Snapshots Failed: " + result.Error.FullMessage);
+                    if (CloudComplete != null)
+                        CloudComplete(true, false);
                 }
             });
         }
@@ -394,6 +403,8 @@ public class GPManager : MonoBehaviour {
                     
                 } else {
                     Debug.Log("Load -Open Snapshots Failed: " + result.Error.FullMessage);
+                    if (CloudComplete != null)
+                        CloudComplete(false, false);
                 }
             });
         }
@@ -528,7 +539,8 @@ public class GPManager : MonoBehaviour {
 
             IPAddress[] addresses = Dns.GetHostEntry(NtpHost).AddressList;
 
-            Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            // The socket is released when the try block is left, on a failure too.
+            using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
             socket.Blocking = true;
             socket.Connect(new IPEndPoint(addresses[0], 123));

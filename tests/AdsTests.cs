@@ -56,6 +56,8 @@ public class AdsTests
 		{
 			ADManager.Instance.ShowMovieAD(Results.Add);
 			Sites.Add(SecurityPlayerPrefs.GetInt("LastADSite", -1));
+			// A later AdMob load failure reports nothing more.
+			ADManager.Instance.HandleRewardBasedVideoFailedToLoad(null, new AdFailedToLoadEventArgs { Message = "No fill" });
 		}
 		Assert.Equal(new[] { ShowResult.Finished, ShowResult.Finished, ShowResult.Finished }, Results);
 		Assert.Equal(1 - Sites[0], Sites[1]);

@@ -81,7 +81,16 @@ public class ComponentTests
 
 		Game.Seconds(0.3f);
 		Assert.False(Hit.activeInHierarchy);
-		Assert.Same(Hit, Manager.PlayEffect(3, Vector3.zero, Vector3.zero, null));
+		Assert.Same(Hit, Manager.PlayEffect(1, Vector3.zero, Vector3.zero, null, 1f, 90));
+		Assert.Equal(0.7071f, Hit.transform.rotation.z, 3);
+
+		// Stopped while it grows, then reused for a plain effect: the scale stays.
+		GameObject Grown = Manager.PlayEffect(1, Vector3.zero, Vector3.zero, null);
+		Game.Seconds(0.1f);
+		Grown.GetComponent<Effect>().StopEffect();
+		Assert.Same(Grown, Manager.PlayEffect(3, Vector3.zero, Vector3.zero, null));
+		Game.Seconds(0.25f);
+		Assert.Equal(1f, Grown.GetComponent<tk2dSprite>().scale.x, 3);
 	}
 
 	[Fact]

@@ -79,6 +79,11 @@ public class GooglePlayTests
 		Assert.Equal(new[] { "True,False" }, Results);
 		Game.Seconds(0.1f);
 		Assert.True(GPManager.isSignedIn());
+
+		// Signed in, but the snapshot can't be opened.
+		AN_SnapshotsClient.OpenError = new SA.Foundation.Templates.SA_Error(7, "NETWORK_ERROR");
+		GPManager.Instance.SaveToCloud((bSave, bDone) => Results.Add(bSave + "," + bDone));
+		Assert.Equal(new[] { "True,False", "True,False" }, Results);
 	}
 
 	[Fact]
@@ -115,8 +120,10 @@ public class GooglePlayTests
 		GPManager Play = SignedIn();
 		SecurityPlayerPrefs.SetInt("PayGem", 7);
 		Play.LoadFromCloud((bSave, bDone) => Results.Add(bSave + "," + bDone));
+		AN_SnapshotsClient.OpenError = new SA.Foundation.Templates.SA_Error(7, "NETWORK_ERROR");
+		Play.LoadFromCloud((bSave, bDone) => Results.Add(bSave + "," + bDone));
 
-		Assert.Equal(new[] { "False,False", "False,False" }, Results);
+		Assert.Equal(new[] { "False,False", "False,False", "False,False" }, Results);
 		Assert.Equal(7, SecurityPlayerPrefs.GetInt("PayGem", 0));
 		Assert.Equal(string.Empty, SceneManager.GetActiveScene().name);
 	}

@@ -31,6 +31,7 @@ namespace SA.Android.GMS.Games
 			AN_AchievementsClient.Unlocked.Clear();
 			AN_LeaderboardsClient.Scores.Clear();
 			AN_SnapshotsClient.Saved.Clear();
+			AN_SnapshotsClient.OpenError = null;
 		}
 	}
 
@@ -175,9 +176,17 @@ namespace SA.Android.GMS.Games
 
 		internal static readonly Dictionary<string, AN_Snapshot> Saved = new Dictionary<string, AN_Snapshot>();
 
+		// For the host: while set, every Open fails with this error, as with no network.
+		public static SA_Error OpenError;
+
 		// Hands back a copy of the saved snapshot: writes are kept only by CommitAndClose.
 		public void Open(string name, bool createIfMissing, ResolutionPolicy conflictPolicy, Action<AN_LinkedObjectResult<AN_Snapshot>> callback)
 		{
+			if (OpenError != null)
+			{
+				callback(new AN_LinkedObjectResult<AN_Snapshot>(null, OpenError));
+				return;
+			}
 			AN_Snapshot Kept;
 			if (!Saved.TryGetValue(name, out Kept))
 			{
